@@ -5,7 +5,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public enum ToastLength { Short, Long }
+    public enum ToastLength { Short }
 
     public class TextView : View
     {
