@@ -27,6 +27,8 @@ namespace Charcount
         int paraCount;
         int pageCount;
         String SAVED_TEXT = "";
+        // The last count started: each new one waits for it, so counts run one at a time.
+        System.Threading.Tasks.Task scan = System.Threading.Tasks.Task.CompletedTask;
 
 
         SpannableString ss1;
@@ -277,10 +279,8 @@ namespace Charcount
                         index += a1.Length;
                     }
                     rezult1.Text = count.ToString();
-                    // The field is only replaced when something matched. With no match it keeps
-                    // whatever highlighting it had before.
-                    if (count > 0)
-                        BigText.TextFormatted = ss1;
+                    // The field is always replaced, so with no match the earlier highlighting goes.
+                    BigText.TextFormatted = ss1;
                 }
                 else { rezult1.Text = null; BigText.Text = text; }
 
@@ -344,12 +344,11 @@ namespace Charcount
                     BigTextChanging = false;
                 if (BigText.IsFocused && BigTextChanging == false)
                 {
-                    // Z1 fills uniq, Mt1, Mt1m and the counters from the field text. Join blocks
-                    // until it finishes, so the labels and grid below read complete results.
-                    Thread thread = new Thread(Z1) { Name = "P2" };
-
-                    thread.Start();
-                    thread.Join(); // ждем завершения текущего потока
+                    // Z1 fills uniq, Mt1, Mt1m and the counters from the field text. It runs on a
+                    // thread of its own, after any earlier count, and the labels and grid below wait
+                    // for it without blocking the main thread.
+                    scan = scan.ContinueWith(t => Z1(), System.Threading.Tasks.TaskContinuationOptions.LongRunning);
+                    await scan; // ждем завершения, не блокируя экран
                     chars.Text = text.Length.ToString();
                     uniqchars.Text = uniq.Length.ToString();
                     words.Text = nwords.ToString();
@@ -367,8 +366,9 @@ namespace Charcount
             // side by side.
             void Z1()
             {
+                string text = this.text; // the main thread may set the field while this runs
                 uniq = text.Distinct().ToArray(); // уникальные
-                Mt1 = new string[uniq.Length * 2];
+                string[] Mt1 = new string[uniq.Length * 2]; // grid taps read the field: set when whole
 
                 for (int i = 0; i < uniq.Length; i++)
                 {
@@ -473,6 +473,7 @@ namespace Charcount
                 // Mt1m is the copy shown in the grid, with whitespace replaced by visible escapes.
                 // Mt1 keeps the raw characters, because the grid click handler searches the text
                 // with them.
+                this.Mt1 = Mt1;
                 Mt1m = (string[])Mt1.Clone(); //копия
 
                 for (int i = 0; i < Mt1m.Length; i += 2)

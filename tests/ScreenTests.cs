@@ -58,6 +58,16 @@ public class ScreenTests
         Type("editText", "Hi. Yo!\nNew one.");
         Assert.Equal("16 12 4 3 2 1", Counts);
         Assert.Equal("H 1 i 1 . 2 \\s 2 Y 1 o 2 ! 1 \\n 1 N 1 e 2 w 1 n 1", Grid);
+        // A long text is counted off the main thread, which meanwhile takes the next step.
+        string seen = null;
+        screen.Run(() =>
+        {
+            View("editText").Text = string.Concat(Enumerable.Range(0, 20000).Select(i => (char)('\u4E00' + i % 1000)));
+            Look();
+            async void Look() { await Task.Delay(1100); seen = Counts; }
+        });
+        Assert.Equal("16 12 4 3 2 1", seen);
+        Assert.Equal("20000 1000 1 1 1 1", Counts);
     }
 
     [Fact]
