@@ -20,8 +20,8 @@ namespace Charcount
         string text;
         char[] uniq;
         ArrayAdapter<string> adapter;
-        string[] Mt1;
-        string[] Mt1m;
+        string[] charCounts;
+        string[] charCountsShown;
         int nwords;
         int sentCount;
         int paraCount;
@@ -176,10 +176,10 @@ namespace Charcount
             // Restores the last session's text before the handlers are attached.
             loadText();
 
-            // Counts the restored text right away. Z still only updates the labels if the field
-            // has focus after its pause.
+            // Counts the restored text right away. countAfterPause still only updates the labels if
+            // the field has focus after its pause.
             if (BigText.Text.Length > 0)      // что-то есть
-                Z();
+                countAfterPause();
 
 
 
@@ -194,10 +194,10 @@ namespace Charcount
                 // it. Tapping either cell of a pair highlights the same character.
                 if (e.Position % 2 == 0)                            // пары букв
                 {
-                    a = Mt1[e.Position].ToString();
+                    a = charCounts[e.Position].ToString();
                 }
                 else
-                    a = Mt1[e.Position - 1].ToString();
+                    a = charCounts[e.Position - 1].ToString();
                 text = BigText.Text;
                 ss1 = null;
                 ss1 = new SpannableString(text);
@@ -326,11 +326,11 @@ namespace Charcount
 
             BigText.TextChanged += (sender, e) =>            // набор текста)
             {
-                Z();
+                countAfterPause();
                 
             };
 
-            async void Z() // функция ожидания перед открытием потока, text = BigText
+            async void countAfterPause() // функция ожидания перед открытием потока, text = BigText
             {
                 BigTextChanging = true;
                 string BigTextChanging1 = BigText.Text;
@@ -344,10 +344,10 @@ namespace Charcount
                     BigTextChanging = false;
                 if (BigText.IsFocused && BigTextChanging == false)
                 {
-                    // Z1 fills uniq, Mt1, Mt1m and the counters from the field text. It runs on a
-                    // thread of its own, after any earlier count, and the labels and grid below wait
-                    // for it without blocking the main thread.
-                    scan = scan.ContinueWith(t => Z1(), System.Threading.Tasks.TaskContinuationOptions.LongRunning);
+                    // countText fills uniq, charCounts, charCountsShown and the counters from the field
+                    // text. It runs on a thread of its own, after any earlier count, and the labels and
+                    // grid below wait for it without blocking the main thread.
+                    scan = scan.ContinueWith(t => countText(), System.Threading.Tasks.TaskContinuationOptions.LongRunning);
                     await scan; // ждем завершения, не блокируя экран
                     chars.Text = text.Length.ToString();
                     uniqchars.Text = uniq.Length.ToString();
@@ -356,23 +356,23 @@ namespace Charcount
                     para.Text = paraCount.ToString();
                     page.Text = pageCount.ToString();
 
-                    adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleListItem1, Mt1m);
+                    adapter = new ArrayAdapter<string>(this, Android.Resource.Layout.SimpleListItem1, charCountsShown);
                     gridview.Adapter = adapter;
                 }
             }
 
-            // Builds Mt1 as pairs, with the character at the even index and its count at the odd
-            // index after it. For "aba" that gives ["a","2","b","1"]. The grid shows these pairs
+            // Builds charCounts as pairs, with the character at the even index and its count at the
+            // odd index after it. For "aba" that gives ["a","2","b","1"]. The grid shows these pairs
             // side by side.
-            void Z1()
+            void countText()
             {
                 string text = this.text; // the main thread may set the field while this runs
                 uniq = text.Distinct().ToArray(); // уникальные
-                string[] Mt1 = new string[uniq.Length * 2]; // grid taps read the field: set when whole
+                string[] charCounts = new string[uniq.Length * 2]; // grid taps read the field: set when whole
 
                 for (int i = 0; i < uniq.Length; i++)
                 {
-                    Mt1[i * 2] = uniq[i].ToString();
+                    charCounts[i * 2] = uniq[i].ToString();
 
                     // The counters are reset and recounted on every pass over uniq, so the values
                     // left when the loop ends are those of the last pass.
@@ -457,11 +457,11 @@ namespace Charcount
 
                         // Counts the occurrences of this pass's unique character. It compares as
                         // strings, so each char is matched exactly.
-                        if (Mt1[i * 2] == (text[z].ToString()))
+                        if (charCounts[i * 2] == (text[z].ToString()))
                             count++;
                     }
 
-                    Mt1[i * 2 + 1] = (count.ToString());
+                    charCounts[i * 2 + 1] = (count.ToString());
                 }
                 // With empty text the loops never run, so the counters are set to zero here
                 // explicitly.
@@ -470,21 +470,21 @@ namespace Charcount
                     nwords = 0; sentCount = 0; paraCount = 0; pageCount = 0;
                 }
 
-                // Mt1m is the copy shown in the grid, with whitespace replaced by visible escapes.
-                // Mt1 keeps the raw characters, because the grid click handler searches the text
-                // with them.
-                this.Mt1 = Mt1;
-                Mt1m = (string[])Mt1.Clone(); //копия
+                // charCountsShown is the copy shown in the grid, with whitespace replaced by visible
+                // escapes. charCounts keeps the raw characters, because the grid click handler searches
+                // the text with them.
+                this.charCounts = charCounts;
+                charCountsShown = (string[])charCounts.Clone(); //копия
 
-                for (int i = 0; i < Mt1m.Length; i += 2)
+                for (int i = 0; i < charCountsShown.Length; i += 2)
                 {
-                    switch (Mt1[i])
+                    switch (charCounts[i])
                     {
-                        case " ": Mt1m[i] = "\\s"; break;
-                        case "\r": Mt1m[i] = "\\r"; break;
-                        case "\n": Mt1m[i] = "\\n"; break;
-                        case "\t": Mt1m[i] = "\\t"; break;
-                        case "\u2003": Mt1m[i] = "\\f"; break;
+                        case " ": charCountsShown[i] = "\\s"; break;
+                        case "\r": charCountsShown[i] = "\\r"; break;
+                        case "\n": charCountsShown[i] = "\\n"; break;
+                        case "\t": charCountsShown[i] = "\\t"; break;
+                        case "\u2003": charCountsShown[i] = "\\f"; break;
                     }
 
                 }
