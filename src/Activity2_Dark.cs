@@ -188,16 +188,16 @@ namespace Charcount
             gridview.ItemClick += delegate (object sender, AdapterView.ItemClickEventArgs e)
             {
                 gridview.RequestFocus(); 
-                string a;
+                string tapped;
 
                 // An odd position is a count cell, so it maps back to the character just before
                 // it. Tapping either cell of a pair highlights the same character.
                 if (e.Position % 2 == 0)                            // пары букв
                 {
-                    a = charCounts[e.Position].ToString();
+                    tapped = charCounts[e.Position].ToString();
                 }
                 else
-                    a = charCounts[e.Position - 1].ToString();
+                    tapped = charCounts[e.Position - 1].ToString();
                 text = BigText.Text;
                 ss1 = null;
                 ss1 = new SpannableString(text);
@@ -205,17 +205,17 @@ namespace Charcount
                 int count = 0;
                 // Line breaks, carriage returns and U+2003 are not highlighted, and the field is
                 // reset to plain text, which clears earlier highlights.
-                if (a != "" & a != "\n" & a != "\r" & a != "\u2003")
+                if (tapped != "" & tapped != "\n" & tapped != "\r" & tapped != "\u2003")
                 {
-                    while ((index = text.IndexOf(a, index)) != -1)
+                    while ((index = text.IndexOf(tapped, index)) != -1)
                     {
                         count++;
                         ss1.SetSpan(
                         new BackgroundColorSpan(Android.Graphics.Color.DeepSkyBlue), index,
-                        index + a.Length, SpanTypes.ExclusiveExclusive);
+                        index + tapped.Length, SpanTypes.ExclusiveExclusive);
                         // Moving past the whole match means matches never overlap. "aa" in "aaa"
                         // counts 1.
-                        index += a.Length;
+                        index += tapped.Length;
                     }
                     BigText.TextFormatted = ss1;
                 }
@@ -263,20 +263,20 @@ namespace Charcount
                 ss1 = null;
                 text = BigText.Text;
                 ss1 = new SpannableString(text);
-                string a1 = char1.Text;
-                string a2 = char2.Text;
-                string a3 = char3.Text;
+                string term1 = char1.Text;
+                string term2 = char2.Text;
+                string term3 = char3.Text;
                 int index = 0;
                 int count = 0;
-                if (a1 != null & a1 != "")
+                if (term1 != null & term1 != "")
                 {
-                    while ((index = text.IndexOf(a1, index)) != -1)
+                    while ((index = text.IndexOf(term1, index)) != -1)
                     {
                         count++;
                         ss1.SetSpan(
                         new BackgroundColorSpan(Android.Graphics.Color.MediumSeaGreen), index,
-                        index + a1.Length, SpanTypes.ExclusiveExclusive);
-                        index += a1.Length;
+                        index + term1.Length, SpanTypes.ExclusiveExclusive);
+                        index += term1.Length;
                     }
                     rezult1.Text = count.ToString();
                     // The field is always replaced, so with no match the earlier highlighting goes.
@@ -284,17 +284,17 @@ namespace Charcount
                 }
                 else { rezult1.Text = null; BigText.Text = text; }
 
-                if (a2 != null & a2 != "")
+                if (term2 != null & term2 != "")
                 {
                     index = 0;
                     count = 0;
-                    while ((index = text.IndexOf(a2, index)) != -1)
+                    while ((index = text.IndexOf(term2, index)) != -1)
                     {
                         count++;
                         ss1.SetSpan(
                         new BackgroundColorSpan(Android.Graphics.Color.Magenta), index,
-                        index + a2.Length, SpanTypes.ExclusiveExclusive);
-                        index += a2.Length;
+                        index + term2.Length, SpanTypes.ExclusiveExclusive);
+                        index += term2.Length;
                     }
                     rezult2.Text = count.ToString();
                     if (count > 0)
@@ -302,17 +302,17 @@ namespace Charcount
                 }
                 else { rezult2.Text = null; } // не закрашиваем
 
-                if (a3 != null & a3 != "")
+                if (term3 != null & term3 != "")
                 {
                     index = 0;
                     count = 0;
-                    while ((index = text.IndexOf(a3, index)) != -1)
+                    while ((index = text.IndexOf(term3, index)) != -1)
                     {
                         count++;
                         ss1.SetSpan(
                         new BackgroundColorSpan(Android.Graphics.Color.Orange), index,
-                        index + a3.Length, SpanTypes.ExclusiveExclusive);
-                        index += a3.Length;
+                        index + term3.Length, SpanTypes.ExclusiveExclusive);
+                        index += term3.Length;
                     }
                     rezult3.Text = count.ToString();
                     if (count > 0)
@@ -333,14 +333,14 @@ namespace Charcount
             async void countAfterPause() // функция ожидания перед открытием потока, text = BigText
             {
                 BigTextChanging = true;
-                string BigTextChanging1 = BigText.Text;
+                string textBeforePause = BigText.Text;
                 // Debounce: the text is snapshotted, and after a one-second pause the counts are
                 // rebuilt only if the text is still the same and the field still has focus. Each
                 // keystroke starts its own pending call, so only a call whose snapshot matches the
                 // current text goes on to recount.
                 await System.Threading.Tasks.Task.Delay(1000); // пауза 1 сек.
                 text = BigText.Text;
-                if (string.Equals(BigTextChanging1, text))
+                if (string.Equals(textBeforePause, text))
                     BigTextChanging = false;
                 if (BigText.IsFocused && BigTextChanging == false)
                 {
@@ -380,8 +380,8 @@ namespace Charcount
                     sentCount = 0;
                     paraCount = 0;
                     pageCount = 0;
-                    bool a = false;
-                    bool b = false;
+                    bool sentenceEnded = false;
+                    bool paragraphEnded = false;
                     int count = 0;
 
                     for (int z = 0; z < text.Length; z++)
@@ -411,28 +411,28 @@ namespace Charcount
                                 && text[z] != 8195 && text[z] != '.' && text[z] != '!' && text[z] != '?')
                                 sentCount++;
                         }
-                        // A sentence end is . ! or ? followed by whitespace, which sets flag a.
-                        // The next character that is neither whitespace nor punctuation then opens
-                        // a new sentence, so "Hi. Yo!" gives 2 and "Hi.Yo" gives 1.
+                        // A sentence end is . ! or ? followed by whitespace, which sets
+                        // sentenceEnded. The next character that is neither whitespace nor
+                        // punctuation then opens a new sentence, so "Hi. Yo!" gives 2 and "Hi.Yo" gives 1.
                         if (z > 1)
                         {
                             if (text[z - 1] == '.' || text[z - 1] == '!' || text[z - 1] == '?')
                             {
                                 if (text[z] == ' ' || text[z] == '\n' || text[z] == '\t' || text[z] == '\r' || text[z] == 8195)
                                 {
-                                    if (!a && sentCount > 0) a = true;
+                                    if (!sentenceEnded && sentCount > 0) sentenceEnded = true;
                                 }
                             }
                         }
-                        if (a == true && text[z] != ' ' && text[z] != '\n' && text[z] != '\t'
+                        if (sentenceEnded == true && text[z] != ' ' && text[z] != '\n' && text[z] != '\t'
                             && text[z] != '\r' && text[z] != 8195 && text[z] != '.' && text[z] != '!' && text[z] != '?')
                         {
-                            sentCount++; a = false;
+                            sentCount++; sentenceEnded = false;
                         }
 
                         // Paragraphs: the first visible character opens paragraph 1. Each \n, \f
-                        // or U+2003 sets flag b, and the next visible character opens another, so
-                        // blank lines in between add nothing. "a\n\nb" gives 2.
+                        // or U+2003 sets paragraphEnded, and the next visible character opens
+                        // another, so blank lines in between add nothing. "a\n\nb" gives 2.
                         if (paraCount == 0)
                         {
                             if (text[z] != ' ' && text[z] != '\n' && text[z] != '\t' && text[z] != '\r' && text[z] != 8195)
@@ -440,12 +440,12 @@ namespace Charcount
                         }
                         if (paraCount > 0)
                         {
-                            if (text[z] == '\n' || text[z] == '\f' || text[z] == 8195) b = true;
+                            if (text[z] == '\n' || text[z] == '\f' || text[z] == 8195) paragraphEnded = true;
                         }
-                        if (b == true && text[z] != ' ' && text[z] != '\n' && text[z] != '\t'
+                        if (paragraphEnded == true && text[z] != ' ' && text[z] != '\n' && text[z] != '\t'
                             && text[z] != '\r' && text[z] != '\f' && text[z] != 8195)
                         {
-                            paraCount++; b = false;
+                            paraCount++; paragraphEnded = false;
                         }
 
                         if (pageCount == 0)
