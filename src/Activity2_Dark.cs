@@ -183,8 +183,6 @@ namespace Charcount
 
 
 
-            gridview.OnItemClickListener = this as AdapterView.IOnItemClickListener;
-
             gridview.ItemClick += delegate (object sender, AdapterView.ItemClickEventArgs e)
             {
                 gridview.RequestFocus(); 
@@ -194,10 +192,10 @@ namespace Charcount
                 // it. Tapping either cell of a pair highlights the same character.
                 if (e.Position % 2 == 0)                            // пары букв
                 {
-                    tapped = charCounts[e.Position].ToString();
+                    tapped = charCounts[e.Position];
                 }
                 else
-                    tapped = charCounts[e.Position - 1].ToString();
+                    tapped = charCounts[e.Position - 1];
                 text = BigText.Text;
                 ss1 = null;
                 ss1 = new SpannableString(text);
@@ -457,11 +455,11 @@ namespace Charcount
 
                         // Counts the occurrences of this pass's unique character. It compares as
                         // strings, so each char is matched exactly.
-                        if (charCounts[i * 2] == (text[z].ToString()))
+                        if (charCounts[i * 2] == text[z].ToString())
                             count++;
                     }
 
-                    charCounts[i * 2 + 1] = (count.ToString());
+                    charCounts[i * 2 + 1] = count.ToString();
                 }
                 // With empty text the loops never run, so the counters are set to zero here
                 // explicitly.

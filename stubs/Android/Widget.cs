@@ -66,11 +66,6 @@ namespace Android.Widget
 
     public class AdapterView : View
     {
-        public interface IOnItemClickListener
-        {
-            void OnItemClick(AdapterView parent, View view, int position, long id);
-        }
-
         public class ItemClickEventArgs : EventArgs
         {
             public int Position { get; init; }
@@ -78,13 +73,10 @@ namespace Android.Widget
 
         public IListAdapter Adapter { get; set; }
 
-        public IOnItemClickListener OnItemClickListener { get; set; }
-
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         public bool PerformItemClick(int position)
         {
-            OnItemClickListener?.OnItemClick(this, null, position, position);
             ItemClick?.Invoke(this, new ItemClickEventArgs { Position = position });
             return true;
         }
