@@ -342,9 +342,9 @@ namespace Charcount
                     BigTextChanging = false;
                 if (BigText.IsFocused && BigTextChanging == false)
                 {
-                    // countText fills uniq, charCounts, charCountsShown and the counters from the field
-                    // text. It runs on a thread of its own, after any earlier count, and the labels and
-                    // grid below wait for it without blocking the main thread.
+                    // countText fills uniq, charCounts, charCountsShown and the counters from the
+                    // field text. It runs on a thread of its own, after any earlier count, and the
+                    // labels and grid below wait for it without blocking the main thread.
                     scan = scan.ContinueWith(t => countText(), System.Threading.Tasks.TaskContinuationOptions.LongRunning);
                     await scan; // ждем завершения, не блокируя экран
                     chars.Text = text.Length.ToString();
@@ -360,8 +360,8 @@ namespace Charcount
             }
 
             // Builds charCounts as pairs, with the character at the even index and its count at the
-            // odd index after it. For "aba" that gives ["a","2","b","1"]. The grid shows these pairs
-            // side by side.
+            // odd index after it. For "aba" that gives ["a","2","b","1"]. The grid shows these
+            // pairs side by side.
             void countText()
             {
                 string text = this.text; // the main thread may set the field while this runs
@@ -411,7 +411,8 @@ namespace Charcount
                         }
                         // A sentence end is . ! or ? followed by whitespace, which sets
                         // sentenceEnded. The next character that is neither whitespace nor
-                        // punctuation then opens a new sentence, so "Hi. Yo!" gives 2 and "Hi.Yo" gives 1.
+                        // punctuation then opens a new sentence, so "Hi. Yo!" gives 2 and "Hi.Yo"
+                        // gives 1.
                         if (z > 1)
                         {
                             if (text[z - 1] == '.' || text[z - 1] == '!' || text[z - 1] == '?')
@@ -468,9 +469,9 @@ namespace Charcount
                     nwords = 0; sentCount = 0; paraCount = 0; pageCount = 0;
                 }
 
-                // charCountsShown is the copy shown in the grid, with whitespace replaced by visible
-                // escapes. charCounts keeps the raw characters, because the grid click handler searches
-                // the text with them.
+                // charCountsShown is the copy shown in the grid, with whitespace replaced by
+                // visible escapes. charCounts keeps the raw characters, because the grid click
+                // handler searches the text with them.
                 this.charCounts = charCounts;
                 charCountsShown = (string[])charCounts.Clone(); //копия
 
